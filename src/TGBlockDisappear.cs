@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TGBlockDisappear : MonoBehaviour {
+
+	public void AnimationComplete()
+	{
+		GameObject.Destroy (this.gameObject);
+	}
+}

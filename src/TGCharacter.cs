@@ -1,0 +1,26 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+using DG.Tweening;
+
+public class TGCharacter : MonoBehaviour {
+
+	public Transform dropStencilPrefab;
+	public Material dropMat;
+	public Material defaultSpriteMat;
+    #region public
+    #endregion
+
+	// Use this for initialization
+	void Start () {
+
+	}
+
+	// Update is called once per frame
+	void Update () {
+	}
+
+	public void DropIntoWater()
+	{
+	}
+
+}

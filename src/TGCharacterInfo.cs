@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class TGCharacterInfo {
+	public string _name = string.Empty;
+	public int _cost = 0;
+	public string _info = string.Empty;
+	public string _image = string.Empty;
+	public int _imageIndex = 0;
+    public Vector2 bodyOffset;
+	public TGCharacterInfo (string name,int cost,string info,string image,int imgIndex)
+	{
+		_name = name;
+		_cost = cost;
+		_info = info;
+		_image = image;
+		_imageIndex = imgIndex;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class TGGrave : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+
+	// Update is called once per frame
+	void Update () {
+	}
+
+}

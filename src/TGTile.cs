@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TGTile : MonoBehaviour {
+
+	public SpriteRenderer spriteRenderer;
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		int depth = GetComponent<IsoObject>().Depth;
+		spriteRenderer.sortingOrder = depth;
+	}
+}
