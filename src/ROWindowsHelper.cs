@@ -68,7 +68,7 @@ public class ROWindowsHelper : MonoBehaviour {
 		});
 	}
 
-	public void ShowMenuAndLayBlackLayerNoAnimation(Transform menu,int sortingOrder)
+	public void ShowMenuAndLayBlackLayerNoAnimation(Transform menu,int sortingOrder = 30)
 	{
 		menu.gameObject.SetActive (true);
 		ROWindowsHelper.getInstance ().ShowBlackLayer(this.transform,sortingOrder - 1);

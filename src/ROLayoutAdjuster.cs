@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a menu that ROWindowsHelper scales by the screen ratio when it shows it.
+/// </summary>
+public class ROLayoutAdjuster : MonoBehaviour {
+}

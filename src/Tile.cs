@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a tile of the map's path.
+/// </summary>
+public class Tile : MonoBehaviour {
+}
