@@ -33,6 +33,9 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public float at; public float rate; }
 
+		/// <summary>The root objects, in scene order.</summary>
+		public static GameObject[] Roots() => roots.Select(t => t.gameObject).ToArray();
+
 		public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
 
 		/// <summary>Loads a scene now: drops every root not kept on load, builds, then wakes.</summary>

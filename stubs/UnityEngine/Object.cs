@@ -9,6 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -196,9 +197,9 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value)
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			if (!Deliver(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
+			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 		internal bool Deliver(string methodName, object value)
 		{
@@ -221,7 +222,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
 		public void SendMessageUpwards(string methodName, object value = null)
 		{
 			for (Transform t = transform; t != null; t = t.parent) t.gameObject.Deliver(methodName, value);
