@@ -97,7 +97,7 @@ public class ROWindowsHelper : MonoBehaviour {
 		canvas.sortingOrder = sortingOrder;
 		RectTransform rectTransform = blackLayer.GetComponent<RectTransform> ();
 		rectTransform.sizeDelta = new Vector2 (1242, 2280);
-		rectTransform.anchoredPosition = TGGameController.GetInstance().uiTransform.GetComponent<RectTransform>().sizeDelta / 2;
+		rectTransform.anchoredPosition = parent.GetComponent<RectTransform>().sizeDelta / 2;
 		Image image = blackLayer.GetComponent<Image> ();
 		blackLayers.Add (blackLayer);
 

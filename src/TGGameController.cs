@@ -726,6 +726,7 @@ public class TGGameController : MonoBehaviour
             }
             targetCurrentValue = Mathf.Max(targetCurrentValue, 0f);
 
+            UpdateDroping();
             currentTimerToGenerateMonsters += Time.deltaTime;
             monsters.RemoveAll(x => { return x == null; });
             // Spawns when no animals are left, or once the spawn interval has passed. Either way
@@ -1434,11 +1435,11 @@ public class TGGameController : MonoBehaviour
 
     public void ShowBuyItem(int id)
     {
+        AlvaraShop.Instance.ItemID = id;
         if (TGItemLayer.Instance)
         {
             TGItemLayer.Instance.ShowUpdate();
         }
-        AlvaraShop.Instance.ItemID = id;
         windowsHelper.ShowMenuAndLayBlackLayerNoAnimation(itemLayer, 31);
     }
 
