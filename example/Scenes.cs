@@ -259,7 +259,8 @@ public static class Scenes
 		UI("Background", game.hpSlider.transform, typeof(Image));
 		game.hpSlider.fillRect = Get<RectTransform>(UI("Fill", game.hpSlider.transform, typeof(Image)));
 		game.gameUIMeat = UI("MeatCounter", inGame.transform, typeof(Image)).transform;
-		game.gameUICoin = UI("CoinCounter", inGame.transform, typeof(Image)).transform;
+		game.gameUICoin = UI("CoinCounter", inGame.transform, typeof(Image), typeof(TGCoinsPanel)).transform;
+		Label("Coins", game.gameUICoin, "0");
 		game.feverLabel = Label("FeverLabel", inGame.transform, "FEVER!");
 		game.feverLabel.gameObject.SetActive(false);
 		game.feverFire = UI("FeverFire", inGame.transform, typeof(Image), typeof(TGParticleScale)).transform;

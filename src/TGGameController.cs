@@ -1012,7 +1012,7 @@ public class TGGameController : MonoBehaviour
                 {
                     deadBlock = t;
                     deadBlockPos = isoo.Position;
-                    targetPos.z += 7;
+                    targetPos.z += 1;
                     player.canMove = false;
                     player.body.DOFade(0f, 0.3f);
                     DOTween.To(() => { return player.isoObject.Position; }, x => player.isoObject.Position = x, targetPos, 0.6f).SetEase(Ease.InSine).OnComplete(() =>

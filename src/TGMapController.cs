@@ -29,7 +29,8 @@ public class TGMapController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		NotificationCenter.DefaultCenter.AddObserver(this, "playerPositionChangedAndStillAlive");
-		AddTile(pathEnd);
+		// The hero starts on the first tile.
+		game.lastTile = AddTile(pathEnd);
 		GrowPath(pathEnd);
 	}
 
@@ -52,7 +53,7 @@ public class TGMapController : MonoBehaviour {
 		}
 	}
 
-	void AddTile (Vector3 pos) {
+	Transform AddTile (Vector3 pos) {
 		Transform tile = Instantiate(tilePrefab);
 		tile.parent = transform;
 		tile.GetComponent<IsoObject>().Position = pos;
@@ -72,6 +73,7 @@ public class TGMapController : MonoBehaviour {
 			coin.localPosition = new Vector3(0, 0.4f, 0);
 			coin.GetComponent<TGCoin>().followIso = tile.GetComponent<IsoObject>();
 		}
+		return tile;
 	}
 
 	/// <summary>
