@@ -310,6 +310,7 @@ public static class Scenes
 		GameObject carousel = UI("Carousel", s, typeof(ScrollRect), typeof(ScrollRectSnap));
 		Get<ScrollRect>(carousel).content = Get<RectTransform>(UI("Content", carousel.transform));
 		shop.rect = Get<ScrollRectSnap>(carousel);
+		shop.rect.scroll = Get<ScrollRect>(carousel);
 		game.shopScrollRect = shop.rect;
 		game.shopSingleCharacterPrefab = UIPrefab("HeroCard", typeof(Image));
 		shop.noadsTransform = UI("Noads", s, typeof(Button)).transform;

@@ -147,7 +147,11 @@ namespace DG.Tweening
 			Engine.LateTick += () =>
 			{
 				foreach (Tween t in running.ToArray())
-					Engine.Guard(() => t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime));
+				{
+					// Safe mode: a tween whose callback or setter throws is killed with a warning.
+					try { t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
+					catch (Exception e) { t.Kill(); Debug.LogWarning("DOTween safe mode killed a tween: " + e.Message); }
+				}
 			};
 		}
 
