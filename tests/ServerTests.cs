@@ -22,7 +22,11 @@ public class ServerFixture
 		string data = Path.Combine(dir, "stubs", "Servers");
 		new Thread(() => Servers.Main(new[] { "--port", port.ToString(), "--codes", Path.Combine(data, "codes.tsv"), "--sources", Path.Combine(data, "sources.json") })) { IsBackground = true }.Start();
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
-		Thread.Sleep(300);
+		for (int i = 0; i < 100; i++)
+		{
+			try { new TcpClient("127.0.0.1", port).Dispose(); return; }
+			catch (SocketException) { Thread.Sleep(100); }
+		}
 	}
 }
 
