@@ -198,7 +198,7 @@ public class MenuTests
 		Assert.All(Enumerable.Range(0, 17), i => Assert.Equal(1, PlayerPrefs.GetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i)));
 		Assert.False(AlvaraShop.Instance.CanBuyItem(1, out string message));
 		foreach (int code in new[] { 0, 1, 3 })
-			Tap("ZSDKAndroidReceiver", "BillingCallBack", code + "|com.alvara.bumphero.item3");
+			Find("ZSDKAndroidReceiver").SendMessage("BillingCallBack", code + "|com.alvara.bumphero.item3");
 		Assert.Equal(155, Coins);
 	}
 
