@@ -12,7 +12,7 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T value);
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InCirc, OutCirc, InBack, OutBack, InElastic, OutElastic, InBounce, OutBounce }
+	public enum Ease { Linear, InSine, OutSine, OutQuad, InCirc, InBack, OutBack, InElastic, OutElastic, OutBounce }
 	public enum LoopType { Restart, Yoyo }
 
 	public abstract class Tween
@@ -35,7 +35,6 @@ namespace DG.Tweening
 			active = false;
 			DOTween.running.Remove(this);
 		}
-		public bool IsActive() => active;
 		public bool IsPlaying() => active && !complete;
 		public CustomYieldInstruction WaitForCompletion() => new Completion(this);
 
@@ -256,18 +255,11 @@ namespace DG.Tweening
 				case Ease.Linear: return t;
 				case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
 				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-				case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1) / 2;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(-2 * t + 2, 2) / 2;
-				case Ease.InCubic: return t * t * t;
-				case Ease.OutCubic: return 1 - (float)Math.Pow(1 - t, 3);
 				case Ease.InCirc: return 1 - (float)Math.Sqrt(1 - t * t);
-				case Ease.OutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
 				case Ease.InBack: return (Back + 1) * t * t * t - Back * t * t;
 				case Ease.OutBack: return 1 + (Back + 1) * (float)Math.Pow(t - 1, 3) + Back * (float)Math.Pow(t - 1, 2);
 				case Ease.InElastic: return t <= 0 || t >= 1 ? t : -(float)(Math.Pow(2, 10 * t - 10) * Math.Sin((t * 10 - 10.75) * (2 * Math.PI / 3)));
 				case Ease.OutElastic: return t <= 0 || t >= 1 ? t : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * (2 * Math.PI / 3)) + 1);
-				case Ease.InBounce: return 1 - OutBounce(1 - t);
 				case Ease.OutBounce: return OutBounce(t);
 				default: return 1 - (1 - t) * (1 - t);
 			}

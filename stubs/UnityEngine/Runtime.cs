@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 		internal static void Advance(float frame)
 		{
@@ -27,9 +26,8 @@ namespace UnityEngine
 			unscaledDeltaTime = frame;
 			deltaTime = frame * timeScale;
 			time += deltaTime;
-			unscaledTime += frame;
 		}
-		internal static void ResetClock() { timeScale = 1; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+		internal static void ResetClock() { timeScale = 1; deltaTime = unscaledDeltaTime = time = 0; frameCount = 0; }
 	}
 
 	public static class Application
@@ -75,9 +73,7 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetString(string key, string value) => values[key] = value;
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() => values.Clear();
-		public static void Save() { }
 
 		/// <summary>Each preference as "key = value", for the example's prefs command.</summary>
 		public static IEnumerable<string> Entries => values.Select(p => p.Key + " = " + p.Value);
@@ -108,7 +104,6 @@ namespace UnityEngine
 		public static void InitState(int seed) => random = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-		public static float value => (float)random.NextDouble();
 	}
 
 	/// <summary>A real HTTP GET; HttpClient honours the http_proxy setting.</summary>
@@ -136,7 +131,6 @@ namespace UnityEngine
 
 		/// <summary>The frame that looks waits for the answer, so a run's frames stay repeatable.</summary>
 		public override bool keepWaiting { get { request.Wait(); return false; } }
-		public bool isDone => request.IsCompleted;
 		public string text => request.Result.text;
 		public string error => request.Result.error;
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Transform parent { get => parentField; set => SetParent(value, true); }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public Transform root => parentField == null ? this : parentField.root;
 
 		public void SetParent(Transform newParent) => SetParent(newParent, true);
 		public void SetParent(Transform newParent, bool worldPositionStays)
