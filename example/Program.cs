@@ -26,7 +26,7 @@ public static class Program
 			}
 		}
 		Console.OutputEncoding = Encoding.UTF8;
-		Start(scene, lang, seed);
+		Start(lang, seed);
 		if (prefs != null) PlayerPrefs.LoadFile(prefs);
 		Engine.LoadScene(scene);
 		Engine.Step();
@@ -41,7 +41,7 @@ public static class Program
 	}
 
 	/// <summary>A fresh engine with the scenes registered, the language and the seed set.</summary>
-	public static void Start(string scene, SystemLanguage lang, int seed)
+	public static void Start(SystemLanguage lang, int seed)
 	{
 		Engine.Reset();
 		Scenes.Register();

@@ -29,9 +29,8 @@ namespace DG.Tweening
 		internal abstract void Apply(float t);
 		internal virtual void Restart() { }
 
-		public virtual void Kill(bool complete = false)
+		public virtual void Kill()
 		{
-			if (complete && active && !this.complete) { Goto(float.MaxValue); }
 			active = false;
 			DOTween.running.Remove(this);
 		}
@@ -131,9 +130,9 @@ namespace DG.Tweening
 			foreach (var item in items)
 				if (item.tween != null) { item.tween.complete = false; item.tween.completedLoops = 0; item.tween.Goto(0); }
 		}
-		public override void Kill(bool complete = false)
+		public override void Kill()
 		{
-			base.Kill(complete);
+			base.Kill();
 			foreach (var item in items) item.tween?.Kill();
 		}
 	}
@@ -242,7 +241,7 @@ namespace DG.Tweening
 			F(g, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), end, duration);
 		public static Tweener DOFade(this CanvasGroup g, float end, float duration) => F(g, () => g.alpha, a => g.alpha = a, end, duration);
 		public static Tweener DOColor(this Graphic g, Color end, float duration) => C(g, () => g.color, c => g.color = c, end, duration);
-		public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+		public static int DOKill(this Component target) => DOTween.Kill(target);
 	}
 
 	static class Eases

@@ -13,7 +13,7 @@ public static class Play
 	/// <summary>A fresh engine with the given prefs, the scene loaded and its first frame run.</summary>
 	public static void Scene(string name, SystemLanguage lang = SystemLanguage.English, int seed = 1, params (string key, object value)[] prefs)
 	{
-		Program.Start(name, lang, seed);
+		Program.Start(lang, seed);
 		foreach (var (key, value) in prefs)
 			if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
 		Engine.LoadScene(name);

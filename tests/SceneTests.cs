@@ -20,7 +20,7 @@ public class SceneTests
 	[Fact]
 	public void LoadingTextFollowsTheLanguageAndNarrowScreensKeepTheirQuality()
 	{
-		Program.Start("preload", SystemLanguage.ChineseSimplified, 1);
+		Program.Start(SystemLanguage.ChineseSimplified, 1);
 		Screen.SetResolution(720, 1280, true);
 		Engine.LoadScene("preload");
 		Wait(5.5f);

@@ -27,7 +27,7 @@ public class SharedCodeTests
 	[Fact]
 	public void SingletonFindsTheSceneInstanceOrLogsItsAbsence()
 	{
-		Program.Start("game", SystemLanguage.English, 1);
+		Program.Start(SystemLanguage.English, 1);
 		Assert.Contains("is needed in the scene", Output(() => Assert.Null(Board.Instance)));
 		Board board = new GameObject("Board").AddComponent<Board>();
 		Assert.Same(board, Board.Instance);
@@ -42,7 +42,7 @@ public class SharedCodeTests
 		Assert.Equal(Vector3.right, Isometric.vectorToIsoDirection(IsoDirection.North));
 		Assert.Equal(Vector3.down, Isometric.vectorToIsoDirection(IsoDirection.East));
 		Assert.Equal(Vector3.back, Isometric.vectorToIsoDirection(IsoDirection.Down));
-		Program.Start("game", SystemLanguage.English, 1);
+		Program.Start(SystemLanguage.English, 1);
 		var tile = new GameObject("Simple").AddComponent<TGSimpleTileObject>();
 		tile.Position = new Vector3(3, 1, 1);
 		Assert.Equal(new Vector3(2, 3, 0), tile.transform.position);
@@ -87,7 +87,7 @@ public class SharedCodeTests
 	[Fact]
 	public void NotificationReachesEachLiveObserverOnce()
 	{
-		Program.Start("game", SystemLanguage.English, 1);
+		Program.Start(SystemLanguage.English, 1);
 		var a = new GameObject("A").AddComponent<Listener>();
 		var b = new GameObject("B").AddComponent<Listener>();
 		NotificationCenter.DefaultCenter.AddObserver(a, "ping");
