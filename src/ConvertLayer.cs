@@ -183,7 +183,7 @@ public class ConvertLayer : MonoBehaviour
 			RewardTip ("兑换金币" + v2, v2);
 			//解锁所有人物
 		} else if (v1 == "all molding") {
-			for (int i = 0; i < 16; i++) {
+			for (int i = 0; i < TGLogicManager.Instance.charInfos.Count; i++) {
 				PlayerPrefs.SetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 1);
 			}
 			RewardTip ("解锁全部人物 ", v2);
@@ -197,7 +197,7 @@ public class ConvertLayer : MonoBehaviour
 			RewardTip ("50金币+大厨解锁", v2);
 			//解锁人物
 		} else if (v1 == "molding-1") {
-			for(int i=0;i<16;i++){
+			for(int i=0;i<TGLogicManager.Instance.charInfos.Count;i++){
 				if(PlayerPrefs.GetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 0)==0){
 					PlayerPrefs.SetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 1);
 					string m_charname =Lean.LeanLocalization.GetTranslationText( TGLogicManager.Instance.charInfos[i]._name );

@@ -68,7 +68,7 @@ public class ServerTests : IClassFixture<ServerFixture>
 		Assert.Equal("50金币+大厨解锁", Redeem("CHEF0050"));
 		Assert.Equal(151, Coins);
 		Assert.Equal("解锁全部人物 ", Redeem("ALLHEROS"));
-		Assert.Equal(1, PlayerPrefs.GetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + 15));
+		Assert.Equal(1, PlayerPrefs.GetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + 16));
 	}
 
 	[Fact]
