@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using TorsaVo;
 using UnityEngine;
@@ -136,6 +137,9 @@ public class SettingsTests
 		Tap("Game", OffPath());
 		Wait(3.5f);
 		Assert.Equal(0.4f, Find("UI/ReplayMenu/relifeButton").GetComponent<Image>().color.r, 3);
+		Tap("Game", "RelifeCancelButtonTapped");
+		Wait(0.6f);
+		Assert.Equal(3, Field<ArrayList>(ZSwitch.Instance, "times").Count);
 	}
 
 	[Fact]

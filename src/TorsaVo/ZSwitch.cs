@@ -87,7 +87,7 @@ namespace TorsaVo
             set { _showAd_Banner = value; }
         }
         /// <summary>
-        /// Call once per session; each call appends to times and starts another GetGameConfig poll.
+        /// Call once per session; each call reloads times and starts another GetGameConfig poll.
         /// </summary>
         public void InitData()
         {
@@ -103,6 +103,7 @@ namespace TorsaVo
             curShowInterstitialTimes = PlayerPrefs.GetInt(KEY_SHOW_AD_INTERSTITIAL_TIMES, 0);
             showBannerTime = PlayerPrefs.GetString(KEY_SHOW_AD_BANNER_TIME, "0/0/0");
             string[] pp= showBannerTime.Split('/');
+            times.Clear();
             for (int i = 0; i < pp.Length; i++)
             {
                 times.Add(int.Parse(pp[i]));
