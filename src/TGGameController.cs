@@ -1118,7 +1118,7 @@ public class TGGameController : MonoBehaviour
         yield return DOTween.To(() =>
         {
             return player.isoObject.Position;
-        }, x => player.isoObject.Position = x, playerPos, 0.6f).SetEase(Ease.OutSine);
+        }, x => player.isoObject.Position = x, playerPos, 0.6f).SetEase(Ease.OutSine).WaitForCompletion();
         ROHelper.PlayClipAtPoint(TGGameController.GetInstance().cam.jumpClip, transform.position, 1f);
         player.canMove = true;
         deadBlock = null;
@@ -1145,6 +1145,7 @@ public class TGGameController : MonoBehaviour
         }
 
         player.isoObject.autoDepth = true;
+        canPause = true;
         musicSource.Play();
         player.shadow.color = new Color(0, 0, 0, 0.5f);
         gameStarted = false;

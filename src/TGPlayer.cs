@@ -306,7 +306,7 @@ public class TGPlayer : MonoBehaviour
 		// Keeps the depth reference point of Update on the revive tile.
 		targetPos = lastPos;
 
-		yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, lastPos, 0.6f).SetEase(Ease.OutBounce);
+		yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, lastPos, 0.6f).SetEase(Ease.OutBounce).WaitForCompletion();
 
         ROHelper.PlayClipAtPoint(TGGameController.GetInstance().cam.jumpClip, Camera.main.transform.position, 1);
 

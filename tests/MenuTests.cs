@@ -26,10 +26,15 @@ public class MenuTests
 		Assert.Equal(8, Coins);
 		Wait(2.4f);
 		Assert.Equal("1", Find("UI/CountDown(Clone)").GetComponent<Text>().text);
-		Wait(1.6f);
+		Wait(0.75f);
+		Assert.False(Game.player.canMove);
+		Wait(0.85f);
 		Assert.True(Game.player.canMove);
 		Assert.NotNull(Game.map.FindTileAt(Game.player.isoObject.Position));
 		Assert.Equal(1, Game.player.isoObject.Position.z, 2);
+		Tap("Game", "PauseButtonTapped");
+		Assert.True(Shown("UI/PauseLayer"));
+		Tap("Game", "PauseButtonCloseTapped");
 		Tap("Game", OffPath());
 		Wait(3.5f);
 		Assert.Equal("4", Text("UI/ReplayMenu/buyButton/Text"));
