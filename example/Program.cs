@@ -59,7 +59,7 @@ public static class Program
 		{
 			case "tap":
 				if (words.Length < 3) { Console.WriteLine("usage: tap PATH METHOD [ARG]"); return; }
-				if (words[2] == "BillingCallBack") { Console.WriteLine("BillingCallBack is the billing SDK's answer, not a tap"); return; }
+				if (words[2] == "BillingCallBack" || words[2] == "BuyItemResult" || words[2] == "AddItem") { Console.WriteLine(words[2] + " takes the billing SDK's answer, not a tap"); return; }
 				GameObject target = GameObject.Find(words[1]);
 				if (target == null) { Console.WriteLine("no active object at " + words[1]); return; }
 				object arg = words.Length > 3 ? (int.TryParse(words[3], out int n) ? n : (object)string.Join(" ", words.Skip(3))) : null;

@@ -155,6 +155,8 @@ public class MenuTests
 		OpenShop();
 		for (int id = 0; id < 4; id++)
 			Assert.Contains("Unity_Billing com.alvara.bumphero.item" + (id + 1) + ": answers 1", Output(() => Tap("UI/ShopLayer", "BuyItemButtonTapped", id)));
+		Tap("Game", "BuyItemResult", "2|com.alvara.bumphero.item3");
+		Tap("Game", "AddItem", "com.alvara.bumphero.item4");
 		Assert.Equal(5, Coins);
 		Assert.Equal("", PlayerPrefs.GetString("ReMoveAD"));
 		PlayerPrefs.SetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + 1, 1);
