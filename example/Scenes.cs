@@ -313,9 +313,7 @@ public static class Scenes
 		shop.rect.scroll = Get<ScrollRect>(carousel);
 		game.shopScrollRect = shop.rect;
 		game.shopSingleCharacterPrefab = UIPrefab("HeroCard", typeof(Image));
-		shop.noadsTransform = UI("Noads", s, typeof(Button)).transform;
-		shop.restoreTransform = UI("Restore", s, typeof(Button)).transform;
-		shop.noadsDoneTransform = UI("NoadsDone", s).transform;
+		CoinPacks(shop);
 		shop.coin1Text = Label("Coin1", s);
 		shop.coin2Text = Label("Coin2", s);
 		shop.noadsText = Label("NoadsText", s);
@@ -323,9 +321,19 @@ public static class Scenes
 		shop.coin2PriceText = Label("Coin2Price", s);
 		shop.noadsPriceText = Label("NoadsPrice", s);
 		shop.fireworkPrefab = UIPrefab("Firework", typeof(Image));
+		GameObject coinsShop = Layer("CoinsShop", u, typeof(TGShopLayer));
+		game.coinsShop = coinsShop.transform;
+		CoinPacks(Get<TGShopLayer>(coinsShop));
+	}
+
+	/// <summary>The ad removal entries UpdateNoadsState switches, and the coins, of a shop layer.</summary>
+	static void CoinPacks(TGShopLayer shop)
+	{
+		Transform s = shop.transform;
+		shop.noadsTransform = UI("Noads", s, typeof(Button)).transform;
+		shop.restoreTransform = UI("Restore", s, typeof(Button)).transform;
+		shop.noadsDoneTransform = UI("NoadsDone", s).transform;
 		CoinsPanel(s);
-		game.coinsShop = Layer("CoinsShop", u).transform;
-		CoinsPanel(game.coinsShop);
 	}
 
 	static void Menus(TGGameController game, Transform u)

@@ -134,6 +134,8 @@ public class MenuTests
 		Wait(0.1f);
 		Tap("UI/ConfirmWindowNoCoins(Clone)", "OkButtonTapped");
 		Assert.True(Shown("UI/CoinsShop"));
+		Tap("UI/CoinsShop", "CloseSelf");
+		Assert.False(Shown("UI/CoinsShop"));
 		Tap("UI/ShopLayer", "PreviousButtonTapped");
 		Wait(1);
 		Tap("UI/ShopLayer", "PreviousButtonTapped");
