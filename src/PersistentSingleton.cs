@@ -25,7 +25,7 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component {
 		if (_instance == null) {
 			_instance = this as T;
 		}
-		else {
+		else if (_instance != this) {
 			Destroy(gameObject);
 		}
 	}

@@ -34,6 +34,18 @@ public class SharedCodeTests
 	}
 
 	[Fact]
+	public void APersistentSingletonReadBeforeItsAwakeKeepsItsObject()
+	{
+		Program.Start(SystemLanguage.English, 1);
+		RONativeBridge early = null;
+		Engine.RegisterScene("early", () => { new GameObject("RONativeBridge").AddComponent<RONativeBridge>(); early = RONativeBridge.Instance; });
+		Engine.LoadScene("early");
+		Engine.Step();
+		Assert.True(early);
+		Assert.Same(early, RONativeBridge.Instance);
+	}
+
+	[Fact]
 	public void IsometricProjectsAndNamesDirections()
 	{
 		Vector2 p = Isometric.isoProjection(new Vector3(2, 1, 2));
