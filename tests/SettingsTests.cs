@@ -143,6 +143,31 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void ABannerEndedTwiceCountsItsTimeOnce()
+	{
+		string tz = Environment.GetEnvironmentVariable("TZ");
+		int offset = (32 - DateTime.UtcNow.Hour) % 24;
+		if (offset > 12) offset -= 24;
+		Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset));
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Scene("game");
+			Wait(0.5f);
+			SetField(ZSwitch.Instance, "startShowBannerTime", DateTime.Now.AddSeconds(-2000));
+			ZSwitch.Instance.endShow_Banner();
+			ZSwitch.Instance.endShow_Banner();
+			Assert.Equal("2000/0/0", PlayerPrefs.GetString("bumphero_show_ad_banner_time"));
+			Assert.True(ZSwitch.Instance.showAd_Banner());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", tz);
+			TimeZoneInfo.ClearCachedData();
+		}
+	}
+
+	[Fact]
 	public void ScenerySortsByDepthFollowsTheHeroAndFitsTheCamera()
 	{
 		Scene("game");

@@ -197,13 +197,15 @@ namespace TorsaVo
             // Stop the check before saving so it cannot hide a banner that is closing.
             CancelInvoke("updateBanner");
             // If the slot ended while showing (e.g. 10:59 to 11:05), the id is -1 and the elapsed
-            // time is not saved.
+            // time is not saved. Either way the start is cleared, so the time is counted once.
             int id = GetCurBannerID();
             if (id == -1)
             {
+                startShowBannerTime = default(DateTime);
                 return;
             }
             SaveBannerTime(id, GetBannerTime(id));
+            startShowBannerTime = default(DateTime);
             UnityHelper.Unity_CloseBannerAD();
         }
         /// <summary>
@@ -251,7 +253,7 @@ namespace TorsaVo
             {
                 return 0;
             }
-            // Year 1 means the DateTime default, i.e. no banner has started yet, so only the
+            // Year 1 means the DateTime default, i.e. no banner is showing, so only the
             // stored seconds count.
             if (startShowBannerTime.Year == 1)
             {
