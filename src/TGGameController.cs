@@ -1565,6 +1565,7 @@ public class TGGameController : MonoBehaviour
     /// </summary>
     public void PrepareCountDownAndRelife()
     {
+        relifeState = string.Empty;
         coinsToRevive *= 2;
         Sequence happend = DOTween.Sequence();
         Transform countdown = Instantiate(countDownPrefab);
@@ -1690,10 +1691,14 @@ public class TGGameController : MonoBehaviour
 
     /// <summary>
     /// Spends coinsToRevive if the player has enough. Otherwise it offers the coin shop. Any
-    /// running relife sequence is killed first.
+    /// running relife sequence is killed first. Once the countdown has begun, a tap does nothing.
     /// </summary>
     public void RelifeMenuTappedBuyAndGo()
     {
+        if (relifeState != "start")
+        {
+            return;
+        }
         // coins needed to relife
         if (relifeSeq != null)
         {

@@ -24,7 +24,10 @@ public class MenuTests
 		Assert.Equal("2", Text("UI/ReplayMenu/buyButton/Text"));
 		Tap("Game", "RelifeMenuTappedBuyAndGo");
 		Assert.Equal(8, Coins);
-		Wait(2.4f);
+		Wait(0.3f);
+		Tap("Game", "RelifeMenuTappedBuyAndGo");
+		Assert.Equal(8, Coins);
+		Wait(2.1f);
 		Assert.Equal("1", Find("UI/CountDown(Clone)").GetComponent<Text>().text);
 		Wait(0.75f);
 		Assert.False(Game.player.canMove);
