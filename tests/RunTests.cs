@@ -104,9 +104,9 @@ public class RunTests
 	}
 
 	[Fact]
-	public void PathCrumblesBehindTheHeroUntilItsTileFalls()
+	public void PathCrumblesBehindTheHeroUntilItsTileFallsAndARevivePutsBoth()
 	{
-		Scene("game");
+		Scene("game", SystemLanguage.English, 1, (TGLogicManager.USER_COINS, 10));
 		Wait(0.5f);
 		int tiles = Game.map.transform.childCount;
 		Hop();
@@ -117,6 +117,15 @@ public class RunTests
 		Assert.NotNull(Game.deadBlock);
 		Assert.False(Game.player.canMove);
 		Assert.True(Game.player.isoObject.Position.z < 1);
+		Wait(3.5f);
+		Tap("Game", "RelifeMenuTappedBuyAndGo");
+		Wait(3.3f);
+		Assert.False(Game.player.canMove);
+		Wait(0.5f);
+		Assert.True(Game.player.canMove);
+		Assert.Equal(1, Game.player.isoObject.Position.z, 2);
+		Assert.NotNull(Game.map.FindTileAt(Game.player.isoObject.Position));
+		Assert.Null(Game.deadBlock);
 	}
 
 	[Fact]
