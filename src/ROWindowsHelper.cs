@@ -145,7 +145,7 @@ public class ROWindowsHelper : MonoBehaviour {
 
     public void PopConfirmWindowBuyItem(string title, string content, bool canCancel, System.Action<bool> callback, int layerOrder = 50, TextAnchor align = TextAnchor.MiddleCenter)
     {
-        Transform cwt = GameObject.Instantiate<Transform>(confirmWindowPrefab);
+        Transform cwt = GameObject.Instantiate<Transform>(confirmWindowPrefab_buyItem);
         cwt.gameObject.SetActive(true);
         cwt.SetParent(this.transform);
         cwt.localScale = new Vector3(1, 1, 1);

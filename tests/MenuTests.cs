@@ -166,7 +166,7 @@ public class MenuTests
 		Assert.Equal("", PlayerPrefs.GetString("ReMoveAD"));
 		PlayerPrefs.SetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + 1, 1);
 		Assert.DoesNotContain("Unity_Billing", Output(() => Tap("UI/ShopLayer", "BuyItemButtonTapped", 0)));
-		Assert.Equal("Purchased", Text("UI/ConfirmWindow(Clone)/Content"));
+		Assert.Equal("Purchased", Text("UI/ConfirmWindowBuyItem(Clone)/Content"));
 		Tap("UI/ShopLayer", "Coins1ButtonTapped");
 		Assert.True(Shown("UI/LoadingWindow(Clone)"));
 		Assert.Equal(5, Coins);

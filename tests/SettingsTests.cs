@@ -60,13 +60,13 @@ public class SettingsTests
 		Wait(0.5f);
 		Tap("Game", "GoldGiftButtonClick");
 		Assert.Contains(Coins, new[] { 6, 11 });
-		Assert.Equal("获得" + (Coins - 1) + "金币", Text("UI/ConfirmWindow(Clone)/Content"));
-		Tap("UI/ConfirmWindow(Clone)", "OkButtonTapped");
+		Assert.Equal("获得" + (Coins - 1) + "金币", Text("UI/ConfirmWindowBuyItem(Clone)/Content"));
+		Tap("UI/ConfirmWindowBuyItem(Clone)", "OkButtonTapped");
 		Wait(0.6f);
 		int coins = Coins;
 		Tap("Game", "GoldGiftButtonClick");
 		Assert.Equal(coins, Coins);
-		Assert.Equal("观看视频，可获得礼包", Text("UI/ConfirmWindow(Clone)/Content"));
+		Assert.Equal("观看视频，可获得礼包", Text("UI/ConfirmWindowBuyItem(Clone)/Content"));
 		Assert.Equal(0.2f, Game.GoldGiftButton.GetComponent<Image>().color.r, 3);
 		Wait(60.1f);
 		Assert.Equal(Color.white, Game.GoldGiftButton.GetComponent<Image>().color);
