@@ -539,6 +539,10 @@ public class TGGameController : MonoBehaviour
         NotificationCenter.DefaultCenter.PostNotification(this, "coinsChanged");
         UpdateSoundAndMusic();
         UpdateCharacter();
+        if (!bGetGold)
+        {
+            LockGetGold(unLockGetGoldTime - Time.time);
+        }
 
         TGObjectReplacer ttt = GetComponent<TGObjectReplacer>();
         if (map.currentObjectType == "green")
@@ -1777,11 +1781,12 @@ public class TGGameController : MonoBehaviour
     private bool isInShop = false;
 
     static bool bGetGold = true;
+    static float unLockGetGoldTime;
     public GameObject GoldGiftButton;
 
     /// <summary>
     /// Free coin gift. Range(1, 3) gives 1 or 2, so the reward is 5 or 10 coins. It then locks for
-    /// 60 seconds. The lock flag is static, so it carries over scene reloads.
+    /// 60 seconds. The lock flag and its end are static, so a scene reload locks for what is left.
     /// </summary>
     public void GoldGiftButtonClick()
     {
@@ -1826,12 +1831,13 @@ public class TGGameController : MonoBehaviour
         }
     }
 
-    public void LockGetGold()
+    public void LockGetGold(float delay = 60)
     {
         bGetGold = false;
+        unLockGetGoldTime = Time.time + delay;
         GoldGiftButton.GetComponent<Image>().color = new Color(0.2f, 0.2f, 0.2f, 1f);
         // Invoke runs on scaled time, so a pause of game time also delays the unlock.
-        Invoke("UnLockGetGold", 60);
+        Invoke("UnLockGetGold", delay);
     }
 
     public void UnLockGetGold()

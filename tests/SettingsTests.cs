@@ -67,8 +67,10 @@ public class SettingsTests
 		Tap("Game", "GoldGiftButtonClick");
 		Assert.Equal(coins, Coins);
 		Assert.Equal("观看视频，可获得礼包", Text("UI/ConfirmWindowBuyItem(Clone)/Content"));
+		Tap("Game", "ReplayButtonTapped");
+		Wait(0.6f);
 		Assert.Equal(0.2f, Game.GoldGiftButton.GetComponent<Image>().color.r, 3);
-		Wait(60.1f);
+		Wait(59.5f);
 		Assert.Equal(Color.white, Game.GoldGiftButton.GetComponent<Image>().color);
 		Tap("Game", "GoldGiftButtonClick");
 		Assert.True(Coins > coins);
