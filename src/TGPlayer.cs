@@ -160,7 +160,7 @@ public class TGPlayer : MonoBehaviour
         float time = dis / speed;
         int playerOrder = isoObject.Depth;
         
-        yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, v, time).SetEase( Ease.Linear);
+        yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, v, time).SetEase( Ease.Linear).WaitForCompletion();
 
         Vector3 dropPos = v;
         dropPos.z -= 5;
