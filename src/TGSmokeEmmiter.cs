@@ -46,10 +46,10 @@ public class TGSmokeEmmiter : MonoBehaviour {
 				toRemove.Add(c);
 			}
 			else if(c.position.y < camBound.max.y) {
-				++ outsideBoundNum;
+				++ insideBoundNum;
 			}
 			else {
-				++ insideBoundNum;
+				++ outsideBoundNum;
 			}
 		}
 
