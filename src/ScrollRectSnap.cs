@@ -46,7 +46,7 @@ public class ScrollRectSnap : MonoBehaviour
 
 	public void SnapMoveToTarget() 
 	{
-		float contentPosH = scroll.content.transform.localPosition.x;
+		float contentPosH = targetH;
 		Vector3 contentPost = scroll.content.transform.localPosition;
 		contentPost.x = contentPosH;
 		scroll.content.localPosition = contentPost;
