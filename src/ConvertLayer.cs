@@ -98,6 +98,9 @@ public class ConvertLayer : MonoBehaviour
 		
 		if (www.error != null) {
 			Debug.Log (www.text);
+			ConversionCodeTextTip.text = "请检查您的网络是否畅通！";
+			ConversionCodeTextTip.color=new Color (255, 0, 0);
+			StartCoroutine (WaitForSeconds ());
 		} else {
 			string ServerDatainfo = www.text;
 			Debug.Log (www.text);
