@@ -997,7 +997,7 @@ public class TGGameController : MonoBehaviour
                     {
                         ss.DOFade(0f, 0.6f).OnComplete(() =>
                         {
-                            Destroy(m);
+                            Destroy(m.gameObject);
                         });
                     }
                 }
