@@ -332,7 +332,7 @@ public class TGGameController : MonoBehaviour
 
             // Difficulty tiers by score. The drain rate and the push per step both grow, but the
             // drain grows faster. Score 0–2 gives 20/s drain and 5 per hop. Score 20–24 gives 36/s
-            // and 11 per hop. From score 80 on, the last tier reached (70/s, 20 per hop) stays in
+            // and 11 per hop. From score 85 on, the last tier reached (70/s, 20 per hop) stays in
             // effect.
             if (currentScore < 3)
             {
@@ -384,27 +384,27 @@ public class TGGameController : MonoBehaviour
                 lastPerSecond = 55f;
                 pushValue = 18f;
             }
-            else if (currentScore < 60)
+            else if (currentScore < 65)
             {
                 lastPerSecond = 57f;
                 pushValue = 19f;
             }
-            else if (currentScore < 65)
+            else if (currentScore < 70)
             {
                 lastPerSecond = 60f;
                 pushValue = 20f;
             }
-            else if (currentScore < 70)
+            else if (currentScore < 75)
             {
                 lastPerSecond = 63f;
                 pushValue = 20f;
             }
-            else if (currentScore < 75)
+            else if (currentScore < 80)
             {
                 lastPerSecond = 65f;
                 pushValue = 20f;
             }
-            else if (currentScore < 80)
+            else if (currentScore < 85)
             {
                 lastPerSecond = 70f;
                 pushValue = 20f;
