@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 11 to 16: revive or end, pause, the hero shop, purchases and packages.</summary>
+/// <summary>Revive or end, pause, the hero shop, purchases and packages.</summary>
 public class MenuTests
 {
 	static void FallAndWaitForMenu()

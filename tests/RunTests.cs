@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 4 to 11: start-up, hops, the bar, falls, animals, fever, coins, revive.</summary>
+/// <summary>Start-up, hops, the bar, falls, animals, fever, coins, revive.</summary>
 public class RunTests
 {
 	[Fact]

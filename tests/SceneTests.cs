@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 1 to 3: the loading screen and the home building scene.</summary>
+/// <summary>The loading screen and the home building scene.</summary>
 public class SceneTests
 {
 	[Fact]

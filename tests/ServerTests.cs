@@ -30,7 +30,7 @@ public class ServerFixture
 	}
 }
 
-/// <summary>Jobs 17 and 23: redeem codes and install rewards.</summary>
+/// <summary>Redeem codes and install rewards.</summary>
 public class ServerTests : IClassFixture<ServerFixture>
 {
 	static string Redeem(string code)

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 18 to 22 and 24: settings, gold gift, recording, exit prompt, ads, scenery.</summary>
+/// <summary>Settings, gold gift, recording, exit prompt, ads, scenery.</summary>
 public class SettingsTests
 {
 	[Fact]

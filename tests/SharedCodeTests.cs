@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>Job 25 and the rules the game's own classes keep.</summary>
+/// <summary>The shared classes and the rules the game's own classes keep.</summary>
 public class SharedCodeTests
 {
 	[Fact]
