@@ -373,7 +373,7 @@ public class TGPlayer : MonoBehaviour
     /// </summary>
     public void UpdateBodyPos() {
 
-        TGCharacterInfo info = PersistentSingleton<TGLogicManager>.Instance.charInfos[playerIndex];
+        TGCharacterInfo info = TGLogicManager.Instance.charInfos[playerIndex];
 
         Vector3 pos = info.bodyOffset;
 

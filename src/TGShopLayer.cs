@@ -91,7 +91,7 @@ public class TGShopLayer : MonoBehaviour
     // 更新英雄可选状态
     public void UpdateButtons ()
 	{
-        titleText.text = LeanLocalization.GetTranslationText(PersistentSingleton<TGLogicManager>.Instance.charInfos[rect.tarIndex]._name);
+        titleText.text = LeanLocalization.GetTranslationText(TGLogicManager.Instance.charInfos[rect.tarIndex]._name);
 
         // Previous is hidden on the first hero and Next on the last, so tarIndex stays inside
         // charInfos.
@@ -103,7 +103,7 @@ public class TGShopLayer : MonoBehaviour
 			previousButton.gameObject.SetActive (true);
 		}
 
-		if (rect.tarIndex == PersistentSingleton<TGLogicManager>.Instance.charInfos.Count - 1)
+		if (rect.tarIndex == TGLogicManager.Instance.charInfos.Count - 1)
         {
             nextButton.gameObject.SetActive(false);
 		} else
@@ -143,7 +143,7 @@ public class TGShopLayer : MonoBehaviour
 		}  else {
 			// Narrowed to 333 to leave room for the coin icon beside the price.
 			buyText.GetComponent<RectTransform>().sizeDelta = new Vector2(333, 151);
-			buyText.text = PersistentSingleton<TGLogicManager>.Instance.charInfos[rect.tarIndex]._cost + string.Empty;
+			buyText.text = TGLogicManager.Instance.charInfos[rect.tarIndex]._cost + string.Empty;
 		}
 
         // The in-game hero preview follows every carousel change.
@@ -165,7 +165,7 @@ public class TGShopLayer : MonoBehaviour
             isUnlock = false;
         }
 
-		int cost = PersistentSingleton<TGLogicManager>.Instance.charInfos [rect.tarIndex]._cost;
+		int cost = TGLogicManager.Instance.charInfos [rect.tarIndex]._cost;
 		int coins = PlayerPrefs.GetInt (TGLogicManager.USER_COINS, 0);
 		// An unlocked hero is only selected and costs nothing.
 		if (isUnlock) {
