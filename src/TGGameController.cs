@@ -1385,7 +1385,7 @@ public class TGGameController : MonoBehaviour
         for (int i = 0; i < TGLogicManager.Instance.charInfos.Count; i++)
         {
             TGCharacterInfo tci = TGLogicManager.Instance.charInfos[i];
-            Transform cc = Instantiate(shopSingleCharacterPrefab) as Transform;
+            Transform cc = Instantiate(shopSingleCharacterPrefab);
             cc.parent = shopScrollRect.scroll.content;
             cc.GetComponent<RectTransform>().anchoredPosition = pos;
             cc.GetComponent<Image>().sprite = charFronts[tci._imageIndex];
@@ -1637,7 +1637,7 @@ public class TGGameController : MonoBehaviour
         Transform share = replayMenu.FindChild("shareButton");
         buyButton.localPosition = new Vector3(-210f, -102f);
         relifeButton.localPosition = new Vector3(210f, -102f);
-        if ((float)Screen.width / (float)Screen.height > 0.65f)
+        if ((float)Screen.width / Screen.height > 0.65f)
         {
             rate.localScale = new Vector3(0.8f, 0.8f, 1f);
             share.localScale = new Vector3(0.8f, 0.8f, 1f);

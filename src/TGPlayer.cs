@@ -193,7 +193,7 @@ public class TGPlayer : MonoBehaviour
         yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, dropPos, 0.6f).SetEase( Ease.InSine).WaitForCompletion();
 
         //move out grave
-        Transform outGrave = (Transform)Instantiate(moveOutGravePrefab);
+        Transform outGrave = Instantiate(moveOutGravePrefab);
         outGrave.parent = transform.parent;
 
         SpriteRenderer sr = outGrave.GetComponent<SpriteRenderer>();
@@ -241,7 +241,7 @@ public class TGPlayer : MonoBehaviour
         //move out grave dust
         yield return new WaitForSeconds(0.3f);
 
-        Transform dust = (Transform)Instantiate (moveOutGraveDustPrefab);
+        Transform dust = Instantiate (moveOutGraveDustPrefab);
         Vector3 dustPos = outGrave.position;
         dustPos.y += 0.5f;
         dust.position = dustPos;
@@ -356,7 +356,7 @@ public class TGPlayer : MonoBehaviour
         float dis = Vector3.Distance(isoObject.Position, v);
         float time = dis / speed;
 
-        Transform dust = (Transform)Instantiate(stepDustPrefab);
+        Transform dust = Instantiate(stepDustPrefab);
         Vector3 dustPos = transform.position;
         dustPos.y -= 0.3f;
         dust.position = dustPos;
@@ -404,7 +404,7 @@ public class TGPlayer : MonoBehaviour
 
     public void DismissDropIntoWaterMask() {
         body.material = TGGameController.GetInstance().defaultSpriteMat;
-        Destroy((dropStencilInstance).gameObject);
+        Destroy(dropStencilInstance.gameObject);
         dropStencilInstance = null;
     }
 }

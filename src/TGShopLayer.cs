@@ -186,7 +186,7 @@ public class TGShopLayer : MonoBehaviour
             UpdateButtons();
             ROHelper.PlayClipAtPoint(TGGameController.GetInstance().cam.buyDoneClip, transform.position, 0.3f);
 
-            Transform fire = (Transform)Instantiate(fireworkPrefab);
+            Transform fire = Instantiate(fireworkPrefab);
             fire.parent = transform;
             fire.localPosition = new Vector3(11, 220, 0);
 

@@ -67,7 +67,7 @@ public class TGSmokeEmmiter : MonoBehaviour {
 	}
 
 	void CreateCloud(Bounds bs, bool insideBounds) {
-		Transform c = Instantiate(cloudPrefab) as Transform;
+		Transform c = Instantiate(cloudPrefab);
 		c.GetComponent<SpriteRenderer>().sprite = cloudSprites[Random.Range(0, cloudSprites.Length)];
 		c.parent = transform;
 		
