@@ -102,9 +102,8 @@ public class ConvertLayer : MonoBehaviour
 			ConversionCodeTextTip.color=new Color (255, 0, 0);
 			StartCoroutine (WaitForSeconds ());
 		} else {
-			string ServerDatainfo = www.text;
 			Debug.Log (www.text);
-			ServerChangeWindow (ServerDatainfo);
+			ServerChangeWindow (www.text);
 		}
 	}
 

@@ -44,7 +44,6 @@ public class ROWindowsHelper : MonoBehaviour {
 	{
 		menu.GetComponent<CanvasGroup> ().alpha = 0;
 		menu.GetComponent<CanvasGroup> ().DOFade (1, 0.2f).SetUpdate (isIndependentUpdate);
-		var originScale = Vector3.one;
 		if (menu.GetComponent<ROLayoutAdjuster> ())
 		{
 			ROHelper.ScaleByScreenRatio(menu);

@@ -46,9 +46,8 @@ public class ScrollRectSnap : MonoBehaviour
 
 	public void SnapMoveToTarget() 
 	{
-		float contentPosH = targetH;
 		Vector3 contentPost = scroll.content.transform.localPosition;
-		contentPost.x = contentPosH;
+		contentPost.x = targetH;
 		scroll.content.localPosition = contentPost;
 	}
 
@@ -136,7 +135,6 @@ public class ScrollRectSnap : MonoBehaviour
 
 	public void MovePrevious()
 	{
-		int childCount = scroll.content.childCount;
 		if (tarIndex - 1 > -1)
 		{
 			tarIndex -= 1;

@@ -13,7 +13,6 @@ public class TGCoin : MonoBehaviour {
 
 
 		if(TGGameController.GetInstance().isGaming) {
-			Vector3 curPos = transform.position;
 			
 			float dist = Mathf.Abs(followIso.Position.x - TGGameController.GetInstance().player.targetPos.x) 
 				+ Mathf.Abs(followIso.Position.y - TGGameController.GetInstance().player.targetPos.y);

@@ -35,9 +35,6 @@ public class TGGameCam : MonoBehaviour {
 		if (hasLowestPoint)
 		{
 			pos.y = Mathf.Max(pos.y,lowestFollowPointY);
-		}else
-		{
-			pos.y = pos.y;
 		}
 		pos.z = transform.position.z;
 		transform.position = Vector3.SmoothDamp (transform.position, pos, ref velocity,damp);

@@ -151,8 +151,7 @@ public class TGGameController : MonoBehaviour
     /// </summary>
     public void LeftButtonTapped()
     {
-        Vector3 p = player.targetPos;
-        p = TGUtility.IntlizeVector(p);
+        Vector3 p = TGUtility.IntlizeVector(player.targetPos);
         p.y += 1f;
         PlayerMoveTo(p);
     }
@@ -467,8 +466,7 @@ public class TGGameController : MonoBehaviour
     /// </summary>
     public void RightButtonTapped()
     {
-        Vector3 p = player.targetPos;
-        p = TGUtility.IntlizeVector(p);
+        Vector3 p = TGUtility.IntlizeVector(player.targetPos);
         p.x += 1f;
         PlayerMoveTo(p);
     }
@@ -765,8 +763,7 @@ public class TGGameController : MonoBehaviour
             }
         }
         UpdateSmokeParticles();
-        float va = Mathf.Min(Mathf.Max(targetCurrentValue / targetMaxValue, 0f), 1f);
-        showingHpValue = va;
+        showingHpValue = Mathf.Min(Mathf.Max(targetCurrentValue / targetMaxValue, 0f), 1f);
         if (showingHpValue <= 0.0004f)
         {
             hpSlider.fillRect.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
@@ -868,8 +865,7 @@ public class TGGameController : MonoBehaviour
     public void HintFeverMode()
     {
         Time.timeScale = 0f;
-        string k = "IN FEVER MODE, MORE ANIMALS WILL APPEAR!";
-        ROWindowsHelper.getInstance().PopConfirmWindowFever(string.Empty, Lean.LeanLocalization.GetTranslationText(k), false, (s) =>
+        ROWindowsHelper.getInstance().PopConfirmWindowFever(string.Empty, Lean.LeanLocalization.GetTranslationText("IN FEVER MODE, MORE ANIMALS WILL APPEAR!"), false, (s) =>
         {
             Time.timeScale = 1f;
         });
@@ -1368,8 +1364,7 @@ public class TGGameController : MonoBehaviour
     {
         PlayerPrefs.SetInt(TGLogicManager.USER_SHOWN_TUT, 0);
         PlayerPrefs.SetInt("TUT_SHOWN", 0);
-        string k = "HOWTOPLAY";
-        string l = Lean.LeanLocalization.GetTranslationText(k);
+        string l = Lean.LeanLocalization.GetTranslationText("HOWTOPLAY");
         l = l.Replace("\\n", "\n");
         ROWindowsHelper.getInstance().PopConfirmWindow(Lean.LeanLocalization.GetTranslationText("HOW TO PLAY"), l, false, null, 50, TextAnchor.MiddleLeft);
     }
@@ -1540,8 +1535,7 @@ public class TGGameController : MonoBehaviour
     public void RewardCoins()
     {
         AddCoin(coinsToReward);
-        string p = coinsToReward + string.Empty;
-        ROWindowsHelper.getInstance().PopConfirmWindowBuyDone(Lean.LeanLocalization.GetTranslationText("CONGRATS!"), string.Format(Lean.LeanLocalization.GetTranslationText("WOW! You get {0} coins!"), p), false, null);
+        ROWindowsHelper.getInstance().PopConfirmWindowBuyDone(Lean.LeanLocalization.GetTranslationText("CONGRATS!"), string.Format(Lean.LeanLocalization.GetTranslationText("WOW! You get {0} coins!"), coinsToReward), false, null);
 
     }
 

@@ -176,19 +176,6 @@ public class TGPlayer : MonoBehaviour
         // Switches Update to the falling depth formula.
         isDropingToDown = true;
 
-        //hp out grave
-        Vector3 wavepos = targetPos;
-        wavepos.z = 0;				
-        wavepos = isoObject.isoProjection(wavepos);
-        wavepos.x += 0.027991f;
-        wavepos.y -= 0.3f;
-
-        Sequence seq1 = DOTween.Sequence();
-
-        seq1.AppendInterval(0.2f);
-        seq1.AppendCallback(delegate {
-        });
-
         // The grave only appears once the 0.6 s fall has finished.
         yield return DOTween.To(() => {return isoObject.Position;}, x => {isoObject.Position = x;}, dropPos, 0.6f).SetEase( Ease.InSine).WaitForCompletion();
 
@@ -207,8 +194,6 @@ public class TGPlayer : MonoBehaviour
         sr.color = new Color(1, 1, 1, 0); 
         sr.DOFade(1, 0.3f);
 
-        Vector3 graveEndPos = graveStartPos;
-        graveEndPos.y += 1.7f;
 
 
         IsoObject outGraveIso = outGrave.GetComponent<IsoObject>();
@@ -300,8 +285,6 @@ public class TGPlayer : MonoBehaviour
 		overPos.z += 20;
         isoObject.Position = overPos;
 
-		Vector3 pos = lastPos;
-		pos.z = 0;
 
 		// Keeps the depth reference point of Update on the revive tile.
 		targetPos = lastPos;

@@ -26,10 +26,6 @@ public class TGUtility : MonoBehaviour {
 	}
 
 	public static int ManhatonRoundedDistanceWith(Vector2 p1, Vector2 p2) {
-		int result = 0;
-
-		result = Mathf.Abs((int)(p1.x - p2.x)) + Mathf.Abs((int)(p1.y - p2.y));
-
-		return result;
+		return Mathf.Abs((int)(p1.x - p2.x)) + Mathf.Abs((int)(p1.y - p2.y));
 	}
 }

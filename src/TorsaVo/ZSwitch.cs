@@ -261,8 +261,7 @@ namespace TorsaVo
             }
             TimeSpan span=DateTime.Now-startShowBannerTime;
             // Stored seconds plus the running session: 600 stored and 90s shown gives 690.
-            int c = (int)times[id] + (int)span.TotalSeconds;
-            return c;
+            return (int)times[id] + (int)span.TotalSeconds;
         }
         private void updateBanner()
         {
