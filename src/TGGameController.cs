@@ -542,16 +542,16 @@ public class TGGameController : MonoBehaviour
             LockGetGold(unLockGetGoldTime - Time.time);
         }
 
-        TGObjectReplacer ttt = GetComponent<TGObjectReplacer>();
+        TGObjectReplacer replacer = GetComponent<TGObjectReplacer>();
         if (map.currentObjectType == "green")
         {
             // Swaps the background to the themed sprite at the same index the current sprite has
             // in the original list. The themed lists must run parallel to that list.
-            bgImage.sprite = ttt.green[ttt.original.IndexOf(bgImage.sprite)];
+            bgImage.sprite = replacer.green[replacer.original.IndexOf(bgImage.sprite)];
         }
         else if (map.currentObjectType == "purple")
         {
-            bgImage.sprite = ttt.purple[ttt.original.IndexOf(bgImage.sprite)];
+            bgImage.sprite = replacer.purple[replacer.original.IndexOf(bgImage.sprite)];
         }
 
         StartCoroutine(IEStartAnimation());
@@ -925,8 +925,8 @@ public class TGGameController : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             Transform c = map.transform.GetChild(i);
-            IsoObject cc = c.GetComponent<IsoObject>();
-            Vector3 cPos = TGUtility.IntlizeVector(cc.Position);
+            IsoObject iso = c.GetComponent<IsoObject>();
+            Vector3 cPos = TGUtility.IntlizeVector(iso.Position);
             if (found.x > cPos.x || found.y > cPos.y || (found.x == cPos.x && found.y == cPos.y))
             {
                 int dis = TGUtility.ManhatonRoundedDistanceWith(lastPos, cPos);
@@ -979,19 +979,19 @@ public class TGGameController : MonoBehaviour
         for (int i = 0; i < candidates.Count; i++)
         {
             Transform t = candidates[i];
-            IsoObject isoo = t.GetComponent<IsoObject>();
-            Vector3 targetPos = TGUtility.IntlizeVector(isoo.Position);
+            IsoObject tileIso = t.GetComponent<IsoObject>();
+            Vector3 targetPos = TGUtility.IntlizeVector(tileIso.Position);
             targetPos.z = -6f;
-            DOTween.To(() => { return isoo.Position; }, x => isoo.Position = x, targetPos, 0.5f).SetEase(Ease.InSine);
+            DOTween.To(() => { return tileIso.Position; }, x => tileIso.Position = x, targetPos, 0.5f).SetEase(Ease.InSine);
             foreach (var m in monsters)
             {
                 Vector3 mPos = TGUtility.IntlizeVector(m.isoObject.Position);
-                if (TGUtility.ManhatonRoundedDistanceWith(mPos, isoo.Position) <= 1)
+                if (TGUtility.ManhatonRoundedDistanceWith(mPos, tileIso.Position) <= 1)
                 {
-                    SpriteRenderer[] sss = m.GetComponentsInChildren<SpriteRenderer>();
-                    foreach (var ss in sss)
+                    SpriteRenderer[] renderers = m.GetComponentsInChildren<SpriteRenderer>();
+                    foreach (var monsterRenderer in renderers)
                     {
-                        ss.DOFade(0f, 0.6f).OnComplete(() =>
+                        monsterRenderer.DOFade(0f, 0.6f).OnComplete(() =>
                         {
                             Destroy(m.gameObject);
                         });
@@ -999,19 +999,19 @@ public class TGGameController : MonoBehaviour
                 }
             }
 
-            if (isoo.GetComponentInChildren<TGCoin>())
+            if (tileIso.GetComponentInChildren<TGCoin>())
             {
-                isoo.GetComponentInChildren<TGCoin>().GetComponent<SpriteRenderer>().DOFade(0f, 0.6f);
+                tileIso.GetComponentInChildren<TGCoin>().GetComponent<SpriteRenderer>().DOFade(0f, 0.6f);
             }
-            isoo.GetComponent<TGTile>().spriteRenderer.DOFade(0f, 0.6f);
+            tileIso.GetComponent<TGTile>().spriteRenderer.DOFade(0f, 0.6f);
             
 
-            if (isoo.Position.x == playerPos.x)
+            if (tileIso.Position.x == playerPos.x)
             {
-                if (isoo.Position.y == playerPos.y && player.canMove )
+                if (tileIso.Position.y == playerPos.y && player.canMove )
                 {
                     deadBlock = t;
-                    deadBlockPos = isoo.Position;
+                    deadBlockPos = tileIso.Position;
                     targetPos.z += 1;
                     player.canMove = false;
                     player.body.DOFade(0f, 0.3f);
@@ -1051,9 +1051,9 @@ public class TGGameController : MonoBehaviour
         meat.parent = uiObjLayer;
         // Converts a world point to the UI camera's space through viewport coordinates, so the
         // icon appears over the caught animal.
-        Vector3 vea = cam.GetComponent<Camera>().WorldToViewportPoint(pos);
-        vea = uiCam.ViewportToWorldPoint(vea);
-        meat.position = vea;
+        Vector3 uiPos = cam.GetComponent<Camera>().WorldToViewportPoint(pos);
+        uiPos = uiCam.ViewportToWorldPoint(uiPos);
+        meat.position = uiPos;
         Sequence s1 = DOTween.Sequence();
         s1.Append(meat.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack));
         s1.Append(meat.DOMove(gameUIMeat.position, 0.3f));
@@ -1071,19 +1071,19 @@ public class TGGameController : MonoBehaviour
     /// </summary>
     public void GetCoinAtPos(Vector3 pos)
     {
-        Transform meat = Instantiate(scoreCoinPrefab);
-        meat.localScale = Vector3.zero;
-        meat.parent = uiObjLayer;
-        Vector3 vea = cam.GetComponent<Camera>().WorldToViewportPoint(pos);
-        vea = uiCam.ViewportToWorldPoint(vea);
-        meat.position = vea;
+        Transform coin = Instantiate(scoreCoinPrefab);
+        coin.localScale = Vector3.zero;
+        coin.parent = uiObjLayer;
+        Vector3 uiPos = cam.GetComponent<Camera>().WorldToViewportPoint(pos);
+        uiPos = uiCam.ViewportToWorldPoint(uiPos);
+        coin.position = uiPos;
         Sequence s1 = DOTween.Sequence();
-        s1.Append(meat.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack));
-        s1.Append(meat.DOMove(gameUICoin.position, 0.3f));
+        s1.Append(coin.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack));
+        s1.Append(coin.DOMove(gameUICoin.position, 0.3f));
         s1.AppendCallback(() =>
         {
             AddCoin(1);
-            Destroy(meat.gameObject);
+            Destroy(coin.gameObject);
         });
     }
 
@@ -1280,16 +1280,16 @@ public class TGGameController : MonoBehaviour
         }
 
         // The sprite, shadow offset and scale lists for a tier are used as parallel lists and must
-        // be the same length. rr is drawn from the sprite list's count.
-        var ss = monsterSpritesClasses[mi].prefabs;
-        var dd = monsterSpritesClasses[mi].shadowOffsets;
-        var pp = monsterSpritesClasses[mi].scales;
-        int rr = UnityEngine.Random.Range(0, ss.Count);
-        monster.GetComponent<TGMonster>().body.sprite = ss[rr];
-        monster.GetComponent<TGMonster>().shadow.transform.localPosition = dd[rr];
-        monster.GetComponent<TGMonster>().shadow.transform.localScale = new Vector3(pp[rr], pp[rr], 1f);
+        // be the same length. variant is drawn from the sprite list's count.
+        var sprites = monsterSpritesClasses[mi].prefabs;
+        var shadowOffsets = monsterSpritesClasses[mi].shadowOffsets;
+        var scales = monsterSpritesClasses[mi].scales;
+        int variant = UnityEngine.Random.Range(0, sprites.Count);
+        monster.GetComponent<TGMonster>().body.sprite = sprites[variant];
+        monster.GetComponent<TGMonster>().shadow.transform.localPosition = shadowOffsets[variant];
+        monster.GetComponent<TGMonster>().shadow.transform.localScale = new Vector3(scales[variant], scales[variant], 1f);
         monster.GetComponent<TGMonster>().mIndex = mi;
-        monster.GetComponent<TGMonster>().mmIndex = rr;
+        monster.GetComponent<TGMonster>().mmIndex = variant;
         monster.GetComponent<TGMonster>().UpdateMonsterBodyPos();
 
         if (mi == 0)
@@ -1380,11 +1380,11 @@ public class TGGameController : MonoBehaviour
         for (int i = 0; i < TGLogicManager.Instance.charInfos.Count; i++)
         {
             TGCharacterInfo tci = TGLogicManager.Instance.charInfos[i];
-            Transform cc = Instantiate(shopSingleCharacterPrefab);
-            cc.parent = shopScrollRect.scroll.content;
-            cc.GetComponent<RectTransform>().anchoredPosition = pos;
-            cc.GetComponent<Image>().sprite = charFronts[tci._imageIndex];
-            cc.GetComponent<Image>().SetNativeSize();
+            Transform card = Instantiate(shopSingleCharacterPrefab);
+            card.parent = shopScrollRect.scroll.content;
+            card.GetComponent<RectTransform>().anchoredPosition = pos;
+            card.GetComponent<Image>().sprite = charFronts[tci._imageIndex];
+            card.GetComponent<Image>().SetNativeSize();
             bool unlocked = false;
             if (PlayerPrefs.GetInt(TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 0) == 1 || i == 0)
             {
@@ -1392,14 +1392,14 @@ public class TGGameController : MonoBehaviour
             }
             if (!unlocked)
             {
-                cc.GetComponent<Image>().color = new Color(0f, 0f, 0f, 1f);
+                card.GetComponent<Image>().color = new Color(0f, 0f, 0f, 1f);
             }
             pos.x += 317;
-            cc.localScale = Vector3.one;
+            card.localScale = Vector3.one;
         }
-        Vector2 height = shopScrollRect.scroll.content.GetComponent<RectTransform>().sizeDelta;
-        height.x = 317 * (TGLogicManager.Instance.charInfos.Count) + 900;
-        shopScrollRect.scroll.content.GetComponent<RectTransform>().sizeDelta = height;
+        Vector2 size = shopScrollRect.scroll.content.GetComponent<RectTransform>().sizeDelta;
+        size.x = 317 * (TGLogicManager.Instance.charInfos.Count) + 900;
+        shopScrollRect.scroll.content.GetComponent<RectTransform>().sizeDelta = size;
     }
 
     /// <summary>
@@ -1407,9 +1407,9 @@ public class TGGameController : MonoBehaviour
     /// </summary>
     public void UpdateCharacter()
     {
-        int u = PlayerPrefs.GetInt(TGLogicManager.USER_SELECTED_CHARACTER_INDEX, 0);
-        player.body.GetComponent<SpriteRenderer>().sprite = charBacks[u];
-        player.playerIndex = u;
+        int selected = PlayerPrefs.GetInt(TGLogicManager.USER_SELECTED_CHARACTER_INDEX, 0);
+        player.body.GetComponent<SpriteRenderer>().sprite = charBacks[selected];
+        player.playerIndex = selected;
         player.UpdateBodyPos();
     }
 
@@ -1424,8 +1424,8 @@ public class TGGameController : MonoBehaviour
         isInShop = false;
         for (int i = 0; i < shopScrollRect.scroll.content.childCount; i++)
         {
-            Transform cc = shopScrollRect.scroll.content.GetChild(i);
-            Destroy(cc.gameObject);
+            Transform card = shopScrollRect.scroll.content.GetChild(i);
+            Destroy(card.gameObject);
         }
         TGLogicManager.Instance.TryHideBanner();
         UpdateHomeGetCoinsButton();
@@ -1565,35 +1565,35 @@ public class TGGameController : MonoBehaviour
     {
         relifeState = string.Empty;
         coinsToRevive *= 2;
-        Sequence happend = DOTween.Sequence();
+        Sequence countdownSeq = DOTween.Sequence();
         Transform countdown = Instantiate(countDownPrefab);
         countdown.localPosition = new Vector2(0f, 0f);
         Text cText = countdown.GetComponent<Text>();
         countdown.parent = gameUILayer.parent;
         countdown.localScale = new Vector3(0f, 0f, 0f);
-        happend.Append(replayMenu.DOMoveY(-Screen.height, 0.2f).SetRelative(true));
-        happend.AppendCallback(() =>
+        countdownSeq.Append(replayMenu.DOMoveY(-Screen.height, 0.2f).SetRelative(true));
+        countdownSeq.AppendCallback(() =>
         {
             ROWindowsHelper.getInstance().DismissMenuAndLayBlackLayerWithAnimation(replayMenu, false, false);
         });
-        happend.Append(countdown.DOScale(new Vector3(1f, 1f, 1f), 0.5f).SetEase(Ease.OutBack));
-        happend.AppendInterval(0.5f);
-        happend.Append(countdown.DOPunchScale(new Vector3(1f, 1f, 0f), 0.3f, 4, .5f));
-        happend.AppendCallback(() =>
+        countdownSeq.Append(countdown.DOScale(new Vector3(1f, 1f, 1f), 0.5f).SetEase(Ease.OutBack));
+        countdownSeq.AppendInterval(0.5f);
+        countdownSeq.Append(countdown.DOPunchScale(new Vector3(1f, 1f, 0f), 0.3f, 4, .5f));
+        countdownSeq.AppendCallback(() =>
         {
             cText.text = "2";
         });
-        happend.AppendInterval(0.5f);
-        happend.Append(countdown.DOPunchScale(new Vector3(1f, 1f, 0f), 0.3f, 4, .5f));
-        happend.AppendCallback(() =>
+        countdownSeq.AppendInterval(0.5f);
+        countdownSeq.Append(countdown.DOPunchScale(new Vector3(1f, 1f, 0f), 0.3f, 4, .5f));
+        countdownSeq.AppendCallback(() =>
         {
             cText.text = "1";
         });
-        happend.AppendInterval(0.5f);
+        countdownSeq.AppendInterval(0.5f);
 
-        happend.Append(cText.DOFade(0f, 0.3f));
+        countdownSeq.Append(cText.DOFade(0f, 0.3f));
 
-        happend.AppendCallback(() =>
+        countdownSeq.AppendCallback(() =>
         {
             LetsRelife();
             Destroy(countdown.gameObject);
