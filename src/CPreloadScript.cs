@@ -48,12 +48,12 @@ public class CPreloadScript : MonoBehaviour
 		int displayProgress = 0;
 		int toProgress = 0;
 
-		AsyncOperation ss = Application.LoadLevelAsync ("game");
-		ss.allowSceneActivation = false;
+		AsyncOperation loading = Application.LoadLevelAsync ("game");
+		loading.allowSceneActivation = false;
 
 
 		while (displayProgress < 80) {
-			toProgress = (int)(ss.progress * 100);
+			toProgress = (int)(loading.progress * 100);
 			while (displayProgress <= toProgress) {
 				displayProgress++;
 				text.text = loadingText + displayProgress + "%";
@@ -62,7 +62,7 @@ public class CPreloadScript : MonoBehaviour
 			yield return null;
 		}
 		text.text = loadingText + "100%";
-		ss.allowSceneActivation = true;
+		loading.allowSceneActivation = true;
 	}
 	// Update is called once per frame
 	void Update ()

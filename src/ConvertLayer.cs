@@ -172,50 +172,50 @@ public class ConvertLayer : MonoBehaviour
 		ConversionCodeTextTip.color=new Color (0, 0, 0);
 	}
 
-	void ToReward (string v1, string v2)
+	void ToReward (string itemId, string value)
 	{
 		//发兑换码页面提示的文字（包括解锁人物或是金币数量）
-		if (v1 == "coin") {
+		if (itemId == "coin") {
 			int temp_coin = 0;
-			int.TryParse (v2, out temp_coin);
+			int.TryParse (value, out temp_coin);
 			int coin = PlayerPrefs.GetInt (TGLogicManager.USER_COINS, 0);
 			PlayerPrefs.SetInt (TGLogicManager.USER_COINS, coin + temp_coin);
 			NotificationCenter.DefaultCenter.PostNotification (this, "coinsChanged");
 
-			RewardTip ("兑换金币" + v2, v2);
+			RewardTip ("兑换金币" + value, value);
 			//解锁所有人物
-		} else if (v1 == "all molding") {
+		} else if (itemId == "all molding") {
 			for (int i = 0; i < TGLogicManager.Instance.charInfos.Count; i++) {
 				PlayerPrefs.SetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 1);
 			}
-			RewardTip ("解锁全部人物 ", v2);
+			RewardTip ("解锁全部人物 ", value);
 			//解锁大厨额外添加50金币
-		} else if (v1 == "molding") {
+		} else if (itemId == "molding") {
 			int coin = PlayerPrefs.GetInt (TGLogicManager.USER_COINS, 0);
 			PlayerPrefs.SetInt (TGLogicManager.USER_COINS, coin + 50);
 			PlayerPrefs.SetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + 1, 1);
 			NotificationCenter.DefaultCenter.PostNotification (this, "coinsChanged");
 			
-			RewardTip ("50金币+大厨解锁", v2);
+			RewardTip ("50金币+大厨解锁", value);
 			//解锁人物
-		} else if (v1 == "molding-1") {
+		} else if (itemId == "molding-1") {
 			for(int i=0;i<TGLogicManager.Instance.charInfos.Count;i++){
 				if(PlayerPrefs.GetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 0)==0){
 					PlayerPrefs.SetInt (TGLogicManager.USER_UNLOCK_CHARACTER_AT_INDEX + i, 1);
 					string m_charname =Lean.LeanLocalization.GetTranslationText( TGLogicManager.Instance.charInfos[i]._name );
-					RewardTip ("解锁人物:" +m_charname, v2);
+					RewardTip ("解锁人物:" +m_charname, value);
 					break;
 				}else{
-					RewardTip ("没有可解锁人物了", v2);
+					RewardTip ("没有可解锁人物了", value);
 				}
 			}
 		}
 	}
 
 	//更改状态界面的信息
-	public void RewardTip (string v1, string v2)
+	public void RewardTip (string tip, string value)
 	{
-		ConversionCodeTextTip.text = v1;
+		ConversionCodeTextTip.text = tip;
 		ConversionCodeTextTip.color =new Color (255, 0, 0);
 		StartCoroutine (WaitForSeconds ());
 	}

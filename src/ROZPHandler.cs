@@ -91,9 +91,9 @@ public class ROZPHandler : PersistentSingleton<ROZPHandler> {
 		
 		if (obj.ContainsKey("awardable"))
 		{
-			int p = (int)(long)obj["awardable"];
+			int awardable = (int)(long)obj["awardable"];
 			
-			if (p == 1)// available
+			if (awardable == 1)// available
 			{
 				string appID = (string)obj["appid"];
 				string sid = string.Empty;

@@ -130,9 +130,9 @@ public class TGLogicManager : PersistentSingleton<TGLogicManager>
 		lemon.bodyOffset = new Vector2 (-0.21f, -0.33f);
 		charInfos.Add (lemon);
 
-		TGCharacterInfo sailors = new TGCharacterInfo ("SAILOR", 100, string.Empty, string.Empty, 6);
-		sailors.bodyOffset = new Vector2 (-0.18f, -0.32f);
-		charInfos.Add (sailors);
+		TGCharacterInfo sailor = new TGCharacterInfo ("SAILOR", 100, string.Empty, string.Empty, 6);
+		sailor.bodyOffset = new Vector2 (-0.18f, -0.32f);
+		charInfos.Add (sailor);
 		
 		TGCharacterInfo kate = new TGCharacterInfo ("KATE", 100, string.Empty, string.Empty, 7);
 		kate.bodyOffset = new Vector2 (-0.17f, -0.35f);
@@ -172,9 +172,9 @@ public class TGLogicManager : PersistentSingleton<TGLogicManager>
 		charInfos.Add (dama);
 
 
-		TGCharacterInfo deeps = new TGCharacterInfo ("GREEN", 150, string.Empty, string.Empty, 16);
-		deeps.bodyOffset = new Vector2 (-0.08f, -0.41f);
-		charInfos.Add (deeps);
+		TGCharacterInfo green = new TGCharacterInfo ("GREEN", 150, string.Empty, string.Empty, 16);
+		green.bodyOffset = new Vector2 (-0.08f, -0.41f);
+		charInfos.Add (green);
 	}
 
 	// Use this for initialization

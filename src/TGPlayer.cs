@@ -264,18 +264,18 @@ public class TGPlayer : MonoBehaviour
 
             List<Tile> tiles = TGGameController.GetInstance().map.GetAllCanReachTilesFromMap();
             // Starts at int.MaxValue so the first tile always wins.
-            float disx = int.MaxValue;
-            Transform tf = null;
+            float nearestDistance = int.MaxValue;
+            Transform nearest = null;
             foreach (Tile t in tiles)
             {
                 float dis = Vector3.Distance(t.GetComponent<IsoObject>().Position, isoObject.Position);
-                if (dis < disx)
+                if (dis < nearestDistance)
                 {
-                    tf = t.transform;
-                    disx = dis;
+                    nearest = t.transform;
+                    nearestDistance = dis;
                 }
             }
-            lastPos = tf.GetComponent<IsoObject>().Position;
+            lastPos = nearest.GetComponent<IsoObject>().Position;
         }
 
 		lastPos.z = 1;

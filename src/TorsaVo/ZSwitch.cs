@@ -102,11 +102,11 @@ namespace TorsaVo
             }
             curShowInterstitialTimes = PlayerPrefs.GetInt(KEY_SHOW_AD_INTERSTITIAL_TIMES, 0);
             showBannerTime = PlayerPrefs.GetString(KEY_SHOW_AD_BANNER_TIME, "0/0/0");
-            string[] pp= showBannerTime.Split('/');
+            string[] parts= showBannerTime.Split('/');
             times.Clear();
-            for (int i = 0; i < pp.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
-                times.Add(int.Parse(pp[i]));
+                times.Add(int.Parse(parts[i]));
             }
             // Polls every 2 seconds until channel, game, carrier and version are all known.
             InvokeRepeating("GetGameConfig", 0, 2f);
