@@ -1716,10 +1716,7 @@ public class TGGameController : MonoBehaviour
                 PlayerPrefs.SetInt(TGLogicManager.USER_COINS, cns - coinsToRevive);
                 NotificationCenter.DefaultCenter.PostNotification(this, "coinsChanged");
             }
-            if (relifeState == "start")
-            {
-                PrepareCountDownAndRelife();
-            }
+            PrepareCountDownAndRelife();
         }
         else
         {
